@@ -16,7 +16,7 @@ public static class TagManager
     /// Only AI vehicles, the player-controlled object and damageable-tagged objects can take
     /// damage.
     /// </summary>
-    public static bool CanDamage(Component t)
+    public static bool CanDamage(this Component t)
     {
         return t.CompareTag(AIVehicleTag) || t.CompareTag(PlayerColliderTag) || t.CompareTag(DamageAbleTag);
     }
