@@ -34,7 +34,12 @@ public static class Player
         return go == null ? null : go.GetComponent<T>();
     }
 
-    public static string Text(string name) { return Find<Text>(name).text; }
+    /// <summary>What a text on the screen shows, or null when it isn't shown.</summary>
+    public static string Text(string name)
+    {
+        var text = Find<Text>(name);
+        return text == null ? null : text.text;
+    }
 
     /// <summary>Taps a button on the screen, then waits for the menus' fades.</summary>
     public static void Tap(string button)

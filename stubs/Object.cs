@@ -49,6 +49,13 @@ namespace UnityEngine
             return Cloner.Clone(original, parent, true, position, rotation);
         }
 
+        /// <summary>Every active component or object of that type in the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.objects.Where(o => o.activeInHierarchy && o.InScene)
+                         .SelectMany(o => o.components.Cast<Object>().Prepend(o)).OfType<T>().ToArray();
+        }
+
         public static void Destroy(Object obj, float t = 0f)
         {
             Engine.ScheduleDestroy(obj, t);
