@@ -119,12 +119,12 @@ public class CarEngine : ReversingVehicle {
 			LocalRigidbody.AddForce(-transform.up * (AntiRollForce / 8f));
 		} else {
 			WheelHit groundForce;
-			// A travel of 1 means fully extended, which is the value assumed for a wheel without a
-			// ground hit.
-			float leftForce = 1f;
-			float rightForce = 1f;
 
 			for (int i = 0; i < wheels.Length; i++) {
+				// A travel of 1 means fully extended, which is the value assumed for a wheel
+				// without a ground hit.
+				float leftForce = 1f;
+				float rightForce = 1f;
 				_wheels = wheels[i];
 				bool leftGroundHit = _wheels.LeftWheel.GetGroundHit(out groundForce);
 				if (leftGroundHit) {

@@ -17,7 +17,7 @@ public class ColliderDamage : MonoBehaviour
 		public void CreateIfNecessary(float currentHealth)
 		{
 			// Effects appear once health drops to or below the threshold, and only once per
-			// enable; OnDisable recycles the spawned object but leaves Created set.
+			// enable; OnDisable recycles the spawned object and clears Created.
 			if (Created || HealthThreshold < currentHealth) { return; }
 			InstantiatedObject = Effect.Spawn(Placement, Vector3.zero, Quaternion.identity);
 			Created = true;
@@ -169,6 +169,7 @@ public class ColliderDamage : MonoBehaviour
 		{
             if (!_damageEffects[i].Created) { continue;  }
             _damageEffects[i].InstantiatedObject.Recycle();
+            _damageEffects[i].Created = false;
         }
 		
 		_created = false;

@@ -56,8 +56,8 @@ public class DeadMenu : MenuBase
 
     IEnumerator Start()
     {
-        // Alpha is divided by 255, so the default 0.8 fades to a nearly clear background.
-        StartCoroutine(UIManager.Instance.FadeIn(background, _fadeTime, alpha / 255f));
+        // Alpha is on the CanvasGroup's 0 to 1 scale, so the default 0.8 fades to a mostly dark background.
+        StartCoroutine(UIManager.Instance.FadeIn(background, _fadeTime, alpha));
 
         yield return new WaitForSeconds(_fadeTime);
 

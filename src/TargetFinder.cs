@@ -99,12 +99,12 @@ public class TargetFinder : MonoBehaviour {
 			}
 
 			Vector3 Anticipate = _targetPosition + _targetVelocity * smallest;
-			// Only InvertLook aims using the lead point, as the vector from that point to the
-			// turret.
+			// The turret aims at the lead point; InvertLook reverses that, as the vector from the
+			// lead point to the turret.
 			if (InvertLook) {
 				_rotationVector = Turret.position - Anticipate;
 			} else {
-				_rotationVector = Turret.position - transform.position;
+				_rotationVector = Anticipate - Turret.position;
 			}
 		} else {
 			// Without a target this is -transform.forward.
