@@ -10,9 +10,10 @@ public static class Player
 {
     /// <summary>
     /// Starts the game as on a new device: a fresh data folder, with a returning player's save
-    /// holding that cash when cash is given, then the scene loads and runs a moment.
+    /// holding that cash and owning and using that vehicle when cash is given, then the scene
+    /// loads and runs a moment.
     /// </summary>
-    public static void Start(int cash = -1)
+    public static void Start(int cash = -1, string vehicle = "sedan")
     {
         Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-" + System.Guid.NewGuid().ToString("N"));
         Time.timeScale = 1f;
@@ -21,7 +22,7 @@ public static class Player
         Engine.RegisterScene(GameScene.Name, GameScene.Build);
         if (cash >= 0)
         {
-            SaveData.CurrentSave = new SaveData("sedan") { Cash = cash };
+            SaveData.CurrentSave = new SaveData(vehicle) { Cash = cash };
             DataSaver.Save();
         }
         Engine.LoadScene(GameScene.Name);

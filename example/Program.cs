@@ -32,10 +32,11 @@ public static class Program
                 Player.Text("TopSpeed Amount"), Player.Text("TopSpeed Cost")));
     }
 
-    static void Settings()
+    static void Settings(string what)
     {
         var save = SaveData.CurrentSave;
-        Say(string.Format("  Settings: quality {0} ({1}), anisotropic {2}, antialiasing {3}, volume {4}, sensitivity {5}; engine: quality {6}, aniso {7}, AA {8}, volume {9}",
+        Say("  " + what + ":");
+        Say(string.Format("    saved quality {0} ({1}), anisotropic {2}, antialiasing {3}, volume {4}, sensitivity {5}; engine: quality {6}, aniso {7}, AA {8}, volume {9}",
             save.QualityLevel, Player.Text("Quality Label"), save.AnisotropicFilter, save.AntiAliasing, Player.Text("Volume Amount"), Player.Text("Sensitivity Amount"),
             QualitySettings.GetQualityLevel(), QualitySettings.anisotropicFiltering, QualitySettings.antiAliasing, AudioListener.volume));
     }
@@ -47,7 +48,7 @@ public static class Program
 
         Say("1. Title: the main menu (" + State + "), the camera at " + GameManager.CurrentPlayerObject.name
             + ", music " + (GameManager.Instance.GetComponent<AudioSource>().isPlaying ? "playing" : "silent"));
-        Settings();
+        Settings("Applied from the save");
         Player.Tap("Settings");
         Say("17. Translations: quality options " + string.Join(", ", Player.Find<Dropdown>("Quality").options.Select(o => o.text)));
         Say("18. Stored options: a dropdown option over the quality list keeps its choice across runs and tells its listener");
@@ -59,11 +60,11 @@ public static class Program
         Player.Find<Slider>("Sensitivity").value = 3f;
         Player.Find<Toggle>("Antialiasing").isOn = true;
         Player.Find<Dropdown>("Quality").value = 2;
-        Settings();
+        Settings("Volume 0.6, sensitivity 3, antialiasing on, quality High");
         Player.Tap("High Performance");
-        Settings();
+        Settings("High performance");
         Player.Tap("High Quality");
-        Settings();
+        Settings("High quality");
         Player.Tap("Exit");
         Say("  Exit: " + State + ", welcome menu " + (GameObject.Find("Play") != null ? "shown" : "hidden"));
 
@@ -94,6 +95,7 @@ public static class Program
 
         Say("6-7. Drive until the chase starts");
         Engine.RunUntil(() => State == "Chased", 20f);
+        Say(string.Format("  {0} at {1:F0} mph", State, car.OurCar.Speed));
         var lights = car.GetComponentsInChildren<LensFlare>();
         int lit = 0;
         for (int i = 0; i < 100; i++)
@@ -101,7 +103,7 @@ public static class Program
             Engine.Frame(Engine.FrameTime);
             lit += lights.Count(l => l.enabled);
         }
-        Say(string.Format("  {0} at {1:F0} mph; the lights flash (on {2} of {3} light-frames)", State, car.OurCar.Speed, lit, 100 * lights.Length));
+        Say(string.Format("  The lights flash: on in {0} of {1} light-frames", lit, 100 * lights.Length));
         Engine.Run(1f);
         Hud();
 

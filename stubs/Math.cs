@@ -167,6 +167,12 @@ namespace UnityEngine
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
+        public static Quaternion Normalize(Quaternion q)
+        {
+            float n = (float)Math.Sqrt(Dot(q, q));
+            return n < 1e-8f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
+
         public static float Angle(Quaternion a, Quaternion b)
         {
             float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
@@ -189,9 +195,7 @@ namespace UnityEngine
                 wa = (float)(Math.Sin((1 - t) * angle) / sin);
                 wb = (float)(Math.Sin(t * angle) / sin);
             }
-            var q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-            float n = (float)Math.Sqrt(Dot(q, q));
-            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+            return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -14,7 +14,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Quaternion.Normalize(value); } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
@@ -49,7 +49,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return _parent == null ? m_LocalRotation : _parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+            set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }

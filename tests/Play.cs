@@ -7,10 +7,10 @@ public static class Play
 
     public static GameState State { get { return GameStateManager.Instance.CurrentGameState; } }
 
-    /// <summary>Starts the game with that cash and taps Play.</summary>
-    public static Car Begin(int cash = -1)
+    /// <summary>Starts the game with that cash and vehicle and taps Play.</summary>
+    public static Car Begin(int cash = -1, string vehicle = "sedan")
     {
-        Player.Start(cash);
+        Player.Start(cash, vehicle);
         Player.Tap("Play");
         return Car;
     }
