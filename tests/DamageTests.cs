@@ -95,6 +95,33 @@ public class DamageTests
         Assert.Equal(velocity.z, GameManager.Instance.DeadObject.GetComponent<Rigidbody>().velocity.z, 0);
     }
 
+    static void CaptureAfter(float seconds)
+    {
+        Engine.RunUntil(() => Play.State == GameState.Chased, 10f);
+        Engine.Run(seconds);
+        GameManager.Instance.Capture();
+        Engine.RunUntil(() => GameObject.Find("New Round") != null, 5f);
+    }
+
+    [Fact]
+    public void TheSaveKeepsTheLongestTimeAndTheBestRoundAndAddsUpTheRest()
+    {
+        Play.Begin();
+        CaptureAfter(4f);
+        var first = DataSaver.Load();
+        Player.Tap("New Round");
+        Player.Tap("Play");
+        CaptureAfter(1f);
+
+        var saved = DataSaver.Load();
+        Assert.Equal(2, saved.Busts);
+        Assert.Equal(8, first.BestRoundMoney);
+        Assert.Equal(8, saved.BestRoundMoney);
+        Assert.Equal(8 + 2, saved.Cash);
+        Assert.InRange(first.LongestTime, 3.9f, 4.5f);
+        Assert.Equal(first.LongestTime, saved.LongestTime);
+    }
+
     [Fact]
     public void ResultsShowTheRoundsCashAndTimeAndNewRoundReturnsToTheMainMenu()
     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,5 +55,25 @@ public class OnFootTests
         Assert.Same(pickup, GameManager.CurrentPlayerObject);
         Assert.False(person.GetComponent<CapsuleCollider>().enabled);
         Assert.Null(GameObject.Find(ControlsComponent.Jump.ToString()));
+    }
+
+    [Fact]
+    public void AVehicleInRangeIsOfferedOnlyToAPlayerOnFootOnTheRun()
+    {
+        Player.Start();
+        var pickup = Object.FindObjectsOfType<Prop>().First(p => p.Type == PrimitivePropType.ParkedVehicle).State;
+        GameManager.RegisterObjectInRange(pickup);
+        Assert.True(GameManager.Candidate == null);
+
+        Player.Tap("Play");
+        GameManager.RegisterObjectInRange(pickup);
+        Assert.True(GameManager.Candidate == null);
+
+        Player.Press(InputManager.SwitchStateKey);
+        GameManager.RegisterObjectInRange(pickup);
+        Assert.Same(pickup, GameManager.Candidate);
+        Assert.NotNull(GameObject.Find(ControlsComponent.SwitchVehicle.ToString()));
+        GameManager.UnregisterObjects();
+        Assert.Null(GameObject.Find(ControlsComponent.SwitchVehicle.ToString()));
     }
 }
