@@ -120,7 +120,6 @@ namespace UnityEngine
             Time.time += scaled;
             Time.timeSinceLevelLoad += scaled;
             Time.deltaTime = unscaledDelta * Time.timeScale;
-            Time.unscaledDeltaTime = unscaledDelta;
 
             Send("Update");
             ResumeCoroutines(false);

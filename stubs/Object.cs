@@ -190,8 +190,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.UpdateBehaviour(mb);
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -203,8 +201,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

@@ -14,7 +14,6 @@ namespace UnityEngine
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center { get { return (min + max) / 2f; } }
 
         public bool Intersects(Bounds o)
         {
@@ -27,7 +26,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
         public Vector3 centerOfMass;
         public CollisionDetectionMode collisionDetectionMode;
@@ -117,9 +115,7 @@ namespace UnityEngine
     public struct WheelHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float sidewaysSlip;
-        public Collider collider;
     }
 
     public class WheelCollider : Collider
@@ -143,8 +139,6 @@ namespace UnityEngine
             hit = new WheelHit
             {
                 point = ray.point,
-                normal = ray.normal,
-                collider = ray.collider,
                 sidewaysSlip = body == null ? 0f : Vector3.Dot(body.velocity, side),
             };
             return true;
@@ -271,7 +265,7 @@ namespace UnityEngine
             for (int id = 0; id < bodies.Count; id++)
             {
                 var body = bodies[id];
-                if (body.isKinematic || body.destroyed || !body.gameObject.activeInHierarchy) continue;
+                if (body.destroyed || !body.gameObject.activeInHierarchy) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
                 foreach (var wheel in wheels[id]) Drive(body, wheel, dt);
                 if (body.velocity == Vector3.zero) continue;

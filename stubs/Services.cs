@@ -14,7 +14,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
