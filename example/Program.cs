@@ -170,7 +170,7 @@ public static class Program
         Say("  The dust cloud follows the player: " + Object.FindObjectsOfType<FollowPlayer>().First().transform.position + " near " + Player_.position);
 
         Say("14. Drive on through the tiles");
-        Engine.RunUntil(() => Mod(Player_.position.z) > 30f && Mod(Player_.position.z) < 45f && Player_.position.z > 400f, 20f);
+        Engine.RunUntil(() => GameScene.OnTile(Player_.position.z) > 30f && GameScene.OnTile(Player_.position.z) < 45f && Player_.position.z > 400f, 20f);
         Say(string.Format("  At {0}, {1:F0} mph; the player's tile is at {2}, police spawn at {3}", Player_.position, car.OurCar.Speed,
             TileMapManager.CurrentTile.transform.position, PoliceManager.Instance.SpawnPoints[0].position));
 
@@ -250,6 +250,4 @@ public static class Program
         Engine.Run(seconds);
         return what().ToString();
     }
-
-    static float Mod(float z) { return ((z % 100f) + 150f) % 100f - 50f; }
 }

@@ -4,15 +4,13 @@ using Xunit;
 
 public class OnFootTests
 {
-    static float Local(float z) { return ((z % 100f) + 150f) % 100f - 50f; }
-
     static bool SwitchShown { get { return GameObject.Find(ControlsComponent.SwitchVehicle.ToString()) != null; } }
 
     [Fact]
     public void ThePlayerLeavesTheCarWalksJumpsLooksAndEntersAnotherVehicle()
     {
         var car = Play.Begin();
-        Engine.RunUntil(() => car.transform.position.z > 30f && Local(car.transform.position.z) > 30f, 10f);
+        Engine.RunUntil(() => car.transform.position.z > 30f && GameScene.OnTile(car.transform.position.z) > 30f, 10f);
         Vector3 dropOff = car.transform.Find("Dropoff").position;
 
         Player.Press(InputManager.SwitchStateKey);
