@@ -213,15 +213,16 @@ namespace UnityEngine
 
         internal static void UpdateBehaviour(MonoBehaviour mb)
         {
-            var go = mb.gameObject;
-            bool active = go.activeInHierarchy && go.InScene && !mb.destroyed;
             if (building) return;
-            if (active && !mb.awoken)
+            var go = mb.gameObject;
+            Func<bool> active = () => go.activeInHierarchy && go.InScene && !mb.destroyed;
+            if (!mb.awoken && active())
             {
                 mb.awoken = true;
                 Call(mb, "Awake");
             }
-            bool want = active && mb.awoken && mb.enabled && go.activeInHierarchy;
+            // Awake may have switched things, so the state is read again.
+            bool want = mb.awoken && mb.enabled && active();
             if (want && !mb.live)
             {
                 mb.live = true;
