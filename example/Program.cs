@@ -84,6 +84,14 @@ public static class Program
         Player.Tap("TopSpeed");
         Player.Tap("Acceleration");
         Store();
+        Player.Swipe(-30);
+        Engine.Run(1f);
+        Player.Tap("Buy Or Upgrade");
+        Say("  Without the cash for the " + Player.Text("Vehicle Name") + " the purchase panel opens: alpha " + Player.Find<CanvasGroup>("IAP Panel").alpha);
+        Player.Tap("Close IAP Panel");
+        Say("  Closed: alpha " + Player.Find<CanvasGroup>("IAP Panel").alpha);
+        Player.Swipe(30);
+        Engine.Run(1f);
         Player.Tap("Back");
         Say("  Back at the main menu; last used vehicle: " + SaveData.CurrentSave.LastUsedCar);
 

@@ -46,8 +46,9 @@ public class StateObjectBase : MonoBehaviour
 
         UIManager.Instance.SetControls(ControlsActivated);
         ToggleScripts(true);
-        // Only the starting camera stays enabled; an index outside the list turns every camera
-        // off.
+        // Only the starting camera stays enabled, and the next switch counts on from it; an index
+        // outside the list turns every camera off.
+        m_CameraIndex = startingIndex;
         MoveCameraToIndex(startingIndex);
 
         // Subscribers run before the move to the drop-off point, so they see the old position.

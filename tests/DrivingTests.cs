@@ -105,6 +105,17 @@ public class DrivingTests
         Player.Press(InputManager.SwitchCameraView);
         Assert.Equal("Chase Camera", CameraFollower.Instance.name);
         Assert.Equal(car.transform.position.y + 3f, GameManager.Instance.MainCamera.position.y, 2);
+
+        Player.Press(InputManager.SwitchCameraView);
+        Player.Press(InputManager.SwitchStateKey);
+        Player.Look(-240f, 0f);
+        Player.Axis(InputManager.VerticalJoystickAxis, 1f);
+        Engine.RunUntil(() => GameManager.Candidate == car, 10f);
+        Player.Axis(InputManager.VerticalJoystickAxis, 0f);
+        Player.Press(InputManager.SwitchStateKey);
+        Assert.Equal("Chase Camera", CameraFollower.Instance.name);
+        Player.Press(InputManager.SwitchCameraView);
+        Assert.Equal("Hood Camera", CameraFollower.Instance.name);
     }
 
     [Fact]

@@ -78,6 +78,9 @@ public class StoreTests
         Assert.Equal(1f, Player.Find<CanvasGroup>("IAP Panel").alpha);
         Assert.False(SaveData.CurrentSave.GetVehicle("truck").Bought);
         Assert.Equal(400, SaveData.CurrentSave.Cash);
+
+        Player.Tap("Close IAP Panel");
+        Assert.Equal(0f, Player.Find<CanvasGroup>("IAP Panel").alpha);
     }
 
     [Fact]
