@@ -75,8 +75,12 @@ public static class Player
         Engine.Frame(Engine.FrameTime);
     }
 
-    /// <summary>A swipe across the store's carousel.</summary>
-    public static void Swipe(float dx) { Drag(Screen.width / 2f, dx, 0f, 5); }
+    /// <summary>A swipe across the store's carousel, then a wait for the carousel to settle.</summary>
+    public static void Swipe(float dx)
+    {
+        Drag(Screen.width / 2f, dx, 0f, 5);
+        Engine.Run(1f);
+    }
 
     /// <summary>Looks around by dragging on the right of the screen, away from the joystick.</summary>
     public static void Look(float dx, float dy, int frames = 10) { Drag(Screen.width * 0.75f, dx, dy, frames); }

@@ -72,7 +72,6 @@ public static class Program
         Player.Tap("Store");
         Store();
         Player.Swipe(-30);
-        Engine.Run(1f);
         Say("  Swiped to the next vehicle:");
         Store();
         Say("3. Buy");
@@ -85,13 +84,11 @@ public static class Program
         Player.Tap("Acceleration");
         Store();
         Player.Swipe(-30);
-        Engine.Run(1f);
         Player.Tap("Buy Or Upgrade");
         Say("  Without the cash for the " + Player.Text("Vehicle Name") + " the purchase panel opens: alpha " + Player.Find<CanvasGroup>("IAP Panel").alpha);
         Player.Tap("Close IAP Panel");
         Say("  Closed: alpha " + Player.Find<CanvasGroup>("IAP Panel").alpha);
         Player.Swipe(30);
-        Engine.Run(1f);
         Player.Tap("Back");
         Say("  Back at the main menu; last used vehicle: " + SaveData.CurrentSave.LastUsedCar);
 

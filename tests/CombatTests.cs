@@ -40,10 +40,14 @@ public class CombatTests
     {
         var car = Play.Chase();
         Engine.Run(1f);
-        var turret = Object.FindObjectsOfType<TargetFinder>().Where(t => t.name == "Turret(Clone)")
-                           .OrderBy(t => Vector3.Distance(t.transform.position, car.transform.position)).First();
+        var turret = TurretNearest(car.transform.position);
         var head = turret.transform.Find("Turret Head");
         Assert.True(Yaw(head, car.transform.position) < 15f, "turret angle " + Yaw(head, car.transform.position));
+    }
+
+    static TargetFinder TurretNearest(Vector3 point)
+    {
+        return Object.FindObjectsOfType<TargetFinder>().Where(t => t.name == "Turret(Clone)").OrderBy(t => Vector3.Distance(t.transform.position, point)).First();
     }
 
     static float Yaw(Transform head, Vector3 target)
@@ -57,8 +61,7 @@ public class CombatTests
     public void TurretsLeadAMovingPlayerOrFindTheClosestTrafficAndTankTurretsFollowLooks()
     {
         var car = Play.Chase();
-        var turret = Object.FindObjectsOfType<TargetFinder>().Where(t => t.name == "Turret(Clone)")
-                           .OrderBy(t => Vector3.Distance(t.transform.position, car.transform.position + new Vector3(0f, 0f, 30f))).First();
+        var turret = TurretNearest(car.transform.position + new Vector3(0f, 0f, 30f));
         turret.Set("ProjectileSpeed", 40f);
         Engine.Run(0.5f);
         var head = turret.transform.Find("Turret Head");

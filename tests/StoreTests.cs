@@ -29,14 +29,12 @@ public class StoreTests
         Player.Tap("Close Upgrades");
 
         Player.Swipe(-30);
-        Engine.Run(1f);
         Assert.Equal("Armored Truck", Player.Text("Vehicle Name"));
         Assert.Equal("$5,000", Player.Text("Buy Or Upgrade Label"));
         Assert.Null(GameObject.Find("Back"));
         Assert.NotEqual(turn, models[0].transform.localEulerAngles.y);
 
         Player.Swipe(60);
-        Engine.Run(1f);
         Assert.Equal("Family Sedan", Player.Text("Vehicle Name"));
         Assert.Equal("$0", Player.Text("Buy Or Upgrade Label"));
     }
@@ -47,7 +45,6 @@ public class StoreTests
         Player.Start(1500);
         Player.Tap("Store");
         Player.Swipe(-30);
-        Engine.Run(1f);
         Assert.Equal("Muscle Car", Player.Text("Vehicle Name"));
         Assert.Equal("$500", Player.Text("Buy Or Upgrade Label"));
 
@@ -69,7 +66,6 @@ public class StoreTests
         Player.Start(400, "muscle");
         Player.Tap("Store");
         Player.Swipe(-30);
-        Engine.Run(1f);
         Assert.Equal("Armored Truck", Player.Text("Vehicle Name"));
         Assert.Equal(0f, Player.Find<CanvasGroup>("IAP Panel").alpha);
 
