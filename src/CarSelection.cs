@@ -140,12 +140,12 @@ public class CarSelection : MonoBehaviour
         // its target.
         GameManager.CurrentPlayerObject.cameraObjects[0].Target = mainCamera;
 
-        currentColor = Mathf.Lerp(currentColor, SelectedCarIndex / (carModels.Length - 1), Time.deltaTime * movementSpeed);
+        currentColor = Mathf.Lerp(currentColor, (float)SelectedCarIndex / Mathf.Max(1, carModels.Length - 1), Time.deltaTime * movementSpeed);
         cameraHeight = Mathf.Lerp(cameraHeight, CameraHeight, Time.deltaTime * movementSpeed);
 
         // Background blends from firstColor at the first car to endColor at the last, e.g. car 1
         // of 5 gives 0.25.
-        Background.material.color = Color.Lerp(firstColor, endColor, (float)SelectedCarIndex / (float)(carModels.Length - 1));
+        Background.material.color = Color.Lerp(firstColor, endColor, (float)SelectedCarIndex / (float)Mathf.Max(1, carModels.Length - 1));
 
         for (int i = 0; i < carModels.Length; i++)
         {

@@ -187,11 +187,12 @@ public class ColliderDamage : MonoBehaviour
 	/// </summary>
 	public virtual void Reset()
 	{
-		// Textures are swapped only on a non-replacing destroy, so they are restored only when one
-		// has happened.
+		// Textures and scripts are switched only on a non-replacing destroy, so they are restored
+		// only when one has happened.
 		if (_created)
 		{
 			SetTextures(_originalTexture);
+			ToggleScripts(true);
 		}
 
 		_created = false;

@@ -40,6 +40,7 @@ public class Explosive : MonoBehaviour {
 				hitTarget = r.transform;
 				Invoke(HitTargetKey, r.distance / missileSpeed);
 			} else {
+				hitTarget = null;
 				Invoke(HitTargetKey, 2f);
 			}
 		} else {

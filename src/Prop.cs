@@ -18,6 +18,7 @@ public class Prop : MonoBehaviour
             return;
         }
 
+        State.EnableEvent -= DeattachObject;
         State.EnableEvent += DeattachObject;
     }
 

@@ -28,6 +28,7 @@ public class RigidbodyWalker : MonoBehaviour {
 
 	private CapsuleCollider coll;
 	private Vector3 _origin;
+	private bool _jumpReleased;
 
 	void Awake() {
 		Instance = this;
@@ -54,6 +55,8 @@ public class RigidbodyWalker : MonoBehaviour {
 		_mouseLook.XSensitivity = GameManager.Instance.Sensitivity;
 		_mouseLook.YSensitivity = GameManager.Instance.Sensitivity;
 		_mouseLook.LookRotation(transform, _cameraPos);
+		// A release is kept for the next physics step, since a frame may run none.
+		if (CrossPlatformInputManager.GetButtonUp("Jump")) _jumpReleased = true;
 	}
 	void FixedUpdate() {
 		RaycastHit info;
@@ -85,7 +88,7 @@ public class RigidbodyWalker : MonoBehaviour {
 			_rigidbody.AddForce(velocityChange, ForceMode.VelocityChange);
 			
 			// Jump
-			if (canJump && CrossPlatformInputManager.GetButtonUp("Jump")) {
+			if (canJump && _jumpReleased) {
 				// Horizontal velocity from before this step's force is kept.
 				_rigidbody.velocity = new Vector3(velocity.x, CalculateJumpVerticalSpeed(), velocity.z);
 			}
@@ -93,6 +96,7 @@ public class RigidbodyWalker : MonoBehaviour {
 		
 		// Cleared every step, so the next step depends on fresh contacts or a fresh ray hit.
 		Grounded = false;
+		_jumpReleased = false;
 		// Multiplying by mass makes gravity an acceleration of 10 regardless of mass.
 		_rigidbody.AddForce(new Vector3(0, -gravity * _rigidbody.mass, 0));
 	}

@@ -96,13 +96,15 @@ public class StateObjectBase : MonoBehaviour
                 continue;
             }
 
+            m_CameraIndex = i;
             MoveCameraToIndex(i);
             return;
         }
 
         // An unknown follower is appended and becomes the active camera.
         cameraObjects.Add(follower);
-        MoveCameraToIndex(cameraObjects.Count - 1);
+        m_CameraIndex = cameraObjects.Count - 1;
+        MoveCameraToIndex(m_CameraIndex);
     }
 
     protected virtual void ToggleScripts(bool enabled) {

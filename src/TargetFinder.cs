@@ -51,6 +51,7 @@ public class TargetFinder : MonoBehaviour {
 	void OnDisable() {
 		GameStateManager.OnGameStateChange -= SetNewState;
 		GameManager.StateSwitch -= SetNewState;
+		CancelInvoke(SetAIDestName);
 	}
 	private void SetNewState(StateObjectBase obj) {
 		SetNewState(GameStateManager.Instance.CurrentGameState);

@@ -15,10 +15,12 @@ public class UserColliderDamage : ColliderDamage {
 
         Transform instantiatedObject = base.Destroy();
 
-        GameManager.Instance.ReportDestroyedVehicle();
+        // The vehicle is counted, and the player dies, only when base.Destroy returned a
+        // transform, since it returns null if the object was already destroyed.
+        if (instantiatedObject != null) {
+            GameManager.Instance.ReportDestroyedVehicle();
+        }
 
-        // The player only dies when base.Destroy returned a transform, since it returns null if
-        // the object was already destroyed.
         if (GameManager.IsCurrentPlayerObject(_stateObjectBase) && instantiatedObject != null) {
             GameManager.Instance.Die(instantiatedObject, velocity);
         }

@@ -33,6 +33,12 @@ public class CombatTests
         Assert.True(100f - beside.Health > 0f && 100f - beside.Health < health - near.Health);
         Assert.True(beside.GetComponent<Rigidbody>().velocity.x > 0f);
         Assert.Equal(100f, far.Health);
+
+        var missed = FXManager.Instance.Bullet.Spawn(position + new Vector3(0f, 0f, -30f));
+        missed.Setup(Vector3.up, 100f, true);
+        Engine.Run(2.1f);
+        Assert.False(missed.gameObject.activeSelf);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Explosion>(), e => e.transform.position.y > 100f);
     }
 
     [Fact]

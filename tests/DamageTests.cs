@@ -35,6 +35,8 @@ public class DamageTests
         var saved = DataSaver.Load();
         Assert.Equal(new[] { 1, 1 }, new[] { saved.Deaths, saved.VehiclesDestroyed });
         Assert.Equal(GameManager.Instance.RoundTime, saved.LongestTime);
+        car.Damage.Destroy();
+        Assert.Equal(1, GameManager.Instance.RoundVehiclesDestroyed);
     }
 
     static Car Drop(float x, float height, float armor)
@@ -186,5 +188,20 @@ public class DamageTests
         }
         var smokes = SpawnDamaged(prefab, 2).Select(c => c.transform.Find("Engine").GetChild(0)).ToArray();
         Assert.NotSame(smokes[0], smokes[1]);
+    }
+
+    [Fact]
+    public void AWreckedTrafficCarStopsBeingATargetUntilThePoolReusesIt()
+    {
+        Player.Start();
+        var prefab = PropPool.Instance.AddProps.First(p => p.Type == PrimitivePropType.Traffic);
+        var traffic = prefab.Spawn(new Vector3(0f, 1f, 0f));
+        traffic.Damage.Destroy();
+        Assert.False(traffic.GetComponent<AIVehicle>().enabled);
+        Engine.Run(5.1f);
+        Assert.False(traffic.gameObject.activeSelf);
+
+        Assert.Same(traffic, prefab.Spawn(new Vector3(0f, 1f, 0f)));
+        Assert.True(traffic.GetComponent<AIVehicle>().enabled);
     }
 }

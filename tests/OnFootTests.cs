@@ -30,6 +30,11 @@ public class OnFootTests
         Assert.True(person.transform.position.y > 1.5f);
         Engine.Run(1.5f);
         Assert.Equal(1f, person.transform.position.y, 2);
+        Engine.FrameTime = 0.01f;
+        try { Player.Press(InputManager.JumpKey); Engine.Run(0.2f); }
+        finally { Engine.FrameTime = 0.02f; }
+        Assert.True(person.transform.position.y > 1.5f, "a release in a frame without a physics step");
+        Engine.Run(1.5f);
 
         Player.Look(200f, 0f);
         Assert.Equal(8f, person.transform.eulerAngles.y, 0);

@@ -37,6 +37,12 @@ public class StoreTests
         Player.Swipe(60);
         Assert.Equal("Family Sedan", Player.Text("Vehicle Name"));
         Assert.Equal("$0", Player.Text("Buy Or Upgrade Label"));
+
+        Player.Start();
+        GameManager.Instance.PurchaseableVehicles.RemoveRange(1, 2);
+        Player.Tap("Store");
+        Assert.True(Object.FindObjectsOfType<CarTurner>().Single().transform.localPosition.z < -1f, "the only vehicle is selected");
+        Assert.Equal(Color.white, CarSelection.Instance.Background.material.color);
     }
 
     [Fact]
