@@ -46,9 +46,8 @@ public class StateObjectBase : MonoBehaviour
 
         UIManager.Instance.SetControls(ControlsActivated);
         ToggleScripts(true);
-        // Only the starting camera stays enabled, and the next switch counts on from it; an index
-        // outside the list turns every camera off.
-        m_CameraIndex = startingIndex;
+        // Only the starting camera stays enabled; an index outside the list turns every camera
+        // off.
         MoveCameraToIndex(startingIndex);
 
         // Subscribers run before the move to the drop-off point, so they see the old position.
@@ -85,6 +84,8 @@ public class StateObjectBase : MonoBehaviour
 
     protected virtual void MoveCameraToIndex(int index)
     {
+        // The next switch counts on from the camera shown here.
+        m_CameraIndex = index;
         for (var i = 0; i < cameraObjects.Count; i++) {
             cameraObjects[i].enabled = index == i;
         }
@@ -96,15 +97,13 @@ public class StateObjectBase : MonoBehaviour
                 continue;
             }
 
-            m_CameraIndex = i;
             MoveCameraToIndex(i);
             return;
         }
 
         // An unknown follower is appended and becomes the active camera.
         cameraObjects.Add(follower);
-        m_CameraIndex = cameraObjects.Count - 1;
-        MoveCameraToIndex(m_CameraIndex);
+        MoveCameraToIndex(cameraObjects.Count - 1);
     }
 
     protected virtual void ToggleScripts(bool enabled) {

@@ -19,10 +19,10 @@ public class UserColliderDamage : ColliderDamage {
         // transform, since it returns null if the object was already destroyed.
         if (instantiatedObject != null) {
             GameManager.Instance.ReportDestroyedVehicle();
-        }
 
-        if (GameManager.IsCurrentPlayerObject(_stateObjectBase) && instantiatedObject != null) {
-            GameManager.Instance.Die(instantiatedObject, velocity);
+            if (GameManager.IsCurrentPlayerObject(_stateObjectBase)) {
+                GameManager.Instance.Die(instantiatedObject, velocity);
+            }
         }
 
         return instantiatedObject;
