@@ -6,7 +6,7 @@ public class CarModelSpawner : MonoBehaviour {
 
     private void Start()
     {
-        Renderer c = Instantiate(Candidates[Random.Range(0, Candidates.Length)], transform) as Renderer;
+        Renderer c = Instantiate(Candidates[Random.Range(0, Candidates.Length)], transform);
         c.transform.localPosition = Vector3.zero;
         c.transform.localRotation = Quaternion.identity;
 

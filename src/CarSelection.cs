@@ -63,7 +63,7 @@ public class CarSelection : MonoBehaviour
         {
             // Clones the vehicle's Icon object, not the drivable vehicle; all its behaviours are
             // disabled below so the copy only displays.
-            carModels[i] = Instantiate(GameManager.Instance.PurchaseableVehicles[i].Icon.transform, Vector3.zero, Quaternion.Euler(startRotationOffset)) as Transform;
+            carModels[i] = Instantiate(GameManager.Instance.PurchaseableVehicles[i].Icon.transform, Vector3.zero, Quaternion.Euler(startRotationOffset));
 
             Transform tr = carModels[i];
             tr.SetParent(transform);
@@ -145,7 +145,7 @@ public class CarSelection : MonoBehaviour
 
         // Background blends from firstColor at the first car to endColor at the last, e.g. car 1
         // of 5 gives 0.25.
-        Background.material.color = Color.Lerp(firstColor, endColor, (float)SelectedCarIndex / (float)Mathf.Max(1, carModels.Length - 1));
+        Background.material.color = Color.Lerp(firstColor, endColor, (float)SelectedCarIndex / Mathf.Max(1, carModels.Length - 1));
 
         for (int i = 0; i < carModels.Length; i++)
         {

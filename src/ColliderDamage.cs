@@ -327,7 +327,7 @@ public class ColliderDamage : MonoBehaviour
 		}
 		else
 		{
-			GameObject instantiatedObject = Instantiate (destroyedPrefab, transform.position + destroyedExplosionOffset, transform.rotation) as GameObject;
+			GameObject instantiatedObject = Instantiate (destroyedPrefab, transform.position + destroyedExplosionOffset, transform.rotation);
 
 			// This object goes back to the pool, and the spawned prefab stands in as the wreck.
 			gameObject.Recycle();

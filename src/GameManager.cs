@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
 	{
 		var vehicleData = GetVehicle(SaveData.CurrentSave.LastUsedCar);
         var randomAtArray = UnityEngine.Random.Range(0, SpawnPoints.Length);
-		FirstState = Instantiate(vehicleData.Car, SpawnPoints[randomAtArray].position, SpawnPoints[randomAtArray].rotation) as Car;
+		FirstState = Instantiate(vehicleData.Car, SpawnPoints[randomAtArray].position, SpawnPoints[randomAtArray].rotation);
 	}
 
 	public StateObjectBase FirstState;
