@@ -22,10 +22,8 @@ public class EndRoundMenu : MonoBehaviour
 
         // Time is rounded to whole seconds, so 125.6 s shows as 2:06.
         TimeSpan t = TimeSpan.FromSeconds(Convert.ToInt32(GameManager.Instance.RoundTime));
-        string answer = string.Format("{0}:{1:00}", (int)t.TotalMinutes, t.Seconds);
 
-
-        timeScore.text = LanguageHelper.GetTranslation("lasted") + ": " + answer;
+        timeScore.text = LanguageHelper.GetTranslation("lasted") + ": " + string.Format("{0}:{1:00}", (int)t.TotalMinutes, t.Seconds);
     }
 
     public void StartNewRound()

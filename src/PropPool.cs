@@ -45,9 +45,7 @@ public class PropPool : MonoBehaviour
         }
 
         for(int x = 0; x < count; x++) {
-            Prop newObj = Instantiate(obj);
-            var availablePropTypes = AvailableProps[type];
-            availablePropTypes.Add(newObj);
+            AvailableProps[type].Add(Instantiate(obj));
         }
     }
 

@@ -102,7 +102,6 @@ public class StoreUIManager : MenuBase
     /// </summary>
     public void SelectVehicle(PurchaseableVehicle vehicle)
     {
-        bool desiredBackButtonState = true;
         buyOrUpgradeButton.onClick.RemoveAllListeners();
 
         if (vehicle.Bought())
@@ -125,11 +124,9 @@ public class StoreUIManager : MenuBase
             buyOrUpgradeText.text = vehicle.Cost.ToCash();
         }
 
-        string name = vehicle.FullName;
-
         for (int i = 0; i < currentVehicleNames.Length; i++)
         {
-            currentVehicleNames[i].text = name;
+            currentVehicleNames[i].text = vehicle.FullName;
         }
 
         armorButton.onClick.RemoveAllListeners();
@@ -189,7 +186,7 @@ public class StoreUIManager : MenuBase
 
         // The back button shows only while an owned car is selected, so players cannot leave on a
         // car they do not own.
-        backButton.SetActive(vehicle.Bought() == desiredBackButtonState);
+        backButton.SetActive(vehicle.Bought());
 
         UpdateUpgrade(armorStage, armorAmount, vehicle.Armor.CurrentStage, vehicle.Armor.UpgradeStages);
         UpdateUpgrade(accelerationStage, accelerationAmount, vehicle.Acceleration.CurrentStage, vehicle.Acceleration.UpgradeStages);

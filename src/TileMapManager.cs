@@ -67,8 +67,7 @@ public class TileMapManager : MonoBehaviour {
             {
                 planes[x, z] = instantiatableTiles[index].CreateTile();
 
-                Vector3 temp = new Vector3(sizeOfPlaneX * (x - 1), 0, sizeOfPlaneZ * ((z - 1) * -1));
-                planes[x, z].transform.position += temp;
+                planes[x, z].transform.position += new Vector3(sizeOfPlaneX * (x - 1), 0, sizeOfPlaneZ * ((z - 1) * -1));
 
                 planes[x, z].GenerateProps(CurrentTerrainType);
 
