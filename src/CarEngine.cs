@@ -108,7 +108,7 @@ public class CarEngine : ReversingVehicle {
 		ToggleWheels(true);
 	}
 
-	private WheelPair _wheels;
+	private WheelPair _wheelPair;
 	/// <summary>
 	/// Simple mode only pushes down with an eighth of AntiRollForce (15000 / 8 = 1875). Full mode
 	/// pushes the two wheels of each pair in opposite directions by their difference in suspension
@@ -118,32 +118,32 @@ public class CarEngine : ReversingVehicle {
 		if (simple) {
 			LocalRigidbody.AddForce(-transform.up * (AntiRollForce / 8f));
 		} else {
-			WheelHit groundForce;
+			WheelHit groundHit;
 
 			for (int i = 0; i < wheels.Length; i++) {
 				// A travel of 1 means fully extended, which is the value assumed for a wheel
 				// without a ground hit.
-				float leftForce = 1f;
-				float rightForce = 1f;
-				_wheels = wheels[i];
-				bool leftGroundHit = _wheels.LeftWheel.GetGroundHit(out groundForce);
+				float leftTravel = 1f;
+				float rightTravel = 1f;
+				_wheelPair = wheels[i];
+				bool leftGroundHit = _wheelPair.LeftWheel.GetGroundHit(out groundHit);
 				if (leftGroundHit) {
-					leftForce = (-_wheels.LeftWheel.transform.InverseTransformPoint(groundForce.point).y - _wheels.LeftWheel.radius) / _wheels.LeftWheel.suspensionDistance;
+					leftTravel = (-_wheelPair.LeftWheel.transform.InverseTransformPoint(groundHit.point).y - _wheelPair.LeftWheel.radius) / _wheelPair.LeftWheel.suspensionDistance;
 				}
-				bool rightGroundHit = _wheels.RightWheel.GetGroundHit(out groundForce);
+				bool rightGroundHit = _wheelPair.RightWheel.GetGroundHit(out groundHit);
 				if (rightGroundHit) {
-					rightForce = (-_wheels.RightWheel.transform.InverseTransformPoint(groundForce.point).y - _wheels.RightWheel.radius) / _wheels.RightWheel.suspensionDistance;
+					rightTravel = (-_wheelPair.RightWheel.transform.InverseTransformPoint(groundHit.point).y - _wheelPair.RightWheel.radius) / _wheelPair.RightWheel.suspensionDistance;
 				}
 
 				// e.g. left travel 0.3 and right 0.7 give -6000, so the left wheel is pushed up
 				// 6000 and the right pushed down 6000.
-				float AntiRoll = (leftForce - rightForce) * AntiRollForce;
+				float AntiRoll = (leftTravel - rightTravel) * AntiRollForce;
 
 				if (leftGroundHit) {
-					LocalRigidbody.AddForceAtPosition(_wheels.LeftWheel.transform.up * -AntiRoll, _wheels.LeftWheel.transform.position);
+					LocalRigidbody.AddForceAtPosition(_wheelPair.LeftWheel.transform.up * -AntiRoll, _wheelPair.LeftWheel.transform.position);
 				}
 				if (rightGroundHit) {
-					LocalRigidbody.AddForceAtPosition(_wheels.RightWheel.transform.up * AntiRoll, _wheels.RightWheel.transform.position);
+					LocalRigidbody.AddForceAtPosition(_wheelPair.RightWheel.transform.up * AntiRoll, _wheelPair.RightWheel.transform.position);
 				}
 			}
 		}

@@ -29,7 +29,7 @@ public class CarSelection : MonoBehaviour
 
     private Transform[] carModels;
 
-    private float movementDistance = 0;
+    private float touchDeltaTime = 0;
     private float currentSpeed = 0;
     private Vector2 movement = Vector2.zero;
 
@@ -218,20 +218,20 @@ public class CarSelection : MonoBehaviour
 
             if (touch.phase == TouchPhase.Moved)
             {
-                movementDistance = touch.deltaTime;
+                touchDeltaTime = touch.deltaTime;
 
                 // Guards against a zero, NaN or infinite touch delta time so the fling speed stays
                 // finite.
-                if (movementDistance == 0 || float.IsNaN(movementDistance) || float.IsInfinity(movementDistance))
+                if (touchDeltaTime == 0 || float.IsNaN(touchDeltaTime) || float.IsInfinity(touchDeltaTime))
                 {
-                    movementDistance = 1;
+                    touchDeltaTime = 1;
                 }
 
                 Vector2 delta = touch.deltaPosition * Time.deltaTime;
 
                 // Fling speed is stored before the vertical filtering below, and is normalised by
                 // screen width so it does not depend on resolution.
-                movement = (delta * movementSensitivity * movementDistance) / Screen.width;
+                movement = (delta * movementSensitivity * touchDeltaTime) / Screen.width;
 
                 // Mostly horizontal drags ignore Y; mostly vertical drags move height at one fifth
                 // strength.

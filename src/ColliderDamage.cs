@@ -107,7 +107,7 @@ public class ColliderDamage : MonoBehaviour
     /// <summary>
     /// Set once the object has been destroyed; while true, Damage and Destroy do nothing.
     /// </summary>
-    private bool _created;
+    private bool _destroyed;
 	#endregion
 
 	#region Properties
@@ -172,7 +172,7 @@ public class ColliderDamage : MonoBehaviour
             _damageEffects[i].Created = false;
         }
 		
-		_created = false;
+		_destroyed = false;
 
 		if (DestroyFlipped)
 		{
@@ -189,13 +189,13 @@ public class ColliderDamage : MonoBehaviour
 	{
 		// Textures and scripts are switched only on a non-replacing destroy, so they are restored
 		// only when one has happened.
-		if (_created)
+		if (_destroyed)
 		{
 			SetTextures(_originalTexture);
 			ToggleScripts(true);
 		}
 
-		_created = false;
+		_destroyed = false;
 		Health = _startingHealth;		
 	}
 
@@ -272,7 +272,7 @@ public class ColliderDamage : MonoBehaviour
 	/// <param name="source">Source for type consideration.</param>
 	public virtual void Damage(float amount, bool useCollisionMultiplier, DamageSource source)
 	{
-		if (_created) { return; }
+		if (_destroyed) { return; }
 					
 		// Negative amounts are rejected so that damage can never heal.
 		if (amount < 0)
@@ -302,11 +302,11 @@ public class ColliderDamage : MonoBehaviour
 	/// <returns>The transform of the destroyed object or its replacement.</returns>
 	public virtual Transform Destroy()
 	{
-		if (_created) { return null; }
+		if (_destroyed) { return null; }
 
 		// Health is forced to zero so Destroyed is true even when Destroy is called directly.
 		Health = 0f;
-		_created = true;
+		_destroyed = true;
 
         if (createExplosion)
         {

@@ -63,12 +63,12 @@ public class DropdownTranslator : MonoBehaviour {
         }
 
         //Get current wordings of the current text.
-        string temp;
+        string caption;
         // The caption is not refreshed from the options, so it is set here for the selected value.
-        if (!LanguageHelper.TryGetTranslation(keys[dropdown.value], out temp)) {
+        if (!LanguageHelper.TryGetTranslation(keys[dropdown.value], out caption)) {
             return;
         }
 
-        dropdown.captionText.text = temp;
+        dropdown.captionText.text = caption;
     }
 }

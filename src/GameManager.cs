@@ -147,8 +147,8 @@ public class GameManager : MonoBehaviour
 	public void CreateStartingVehicle()
 	{
 		var vehicleData = GetVehicle(SaveData.CurrentSave.LastUsedCar);
-        var randomAtArray = UnityEngine.Random.Range(0, SpawnPoints.Length);
-		FirstState = Instantiate(vehicleData.Car, SpawnPoints[randomAtArray].position, SpawnPoints[randomAtArray].rotation);
+        var spawnIndex = UnityEngine.Random.Range(0, SpawnPoints.Length);
+		FirstState = Instantiate(vehicleData.Car, SpawnPoints[spawnIndex].position, SpawnPoints[spawnIndex].rotation);
 	}
 
 	public StateObjectBase FirstState;

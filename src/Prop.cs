@@ -18,11 +18,11 @@ public class Prop : MonoBehaviour
             return;
         }
 
-        State.EnableEvent -= DeattachObject;
-        State.EnableEvent += DeattachObject;
+        State.EnableEvent -= DetachObject;
+        State.EnableEvent += DetachObject;
     }
 
-    void DeattachObject() {
+    void DetachObject() {
         TileMapManager.CurrentTile.Handler.RemoveIfNecessary(this);
     }
 

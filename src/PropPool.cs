@@ -14,13 +14,13 @@ public class PropPool : MonoBehaviour
 
     public Prop[] AddProps;
 
-    bool HasAvailibleProp(int count)
+    bool HasAvailableProp(int count)
     {
         // Any nonzero count is treated as available.
         return count != 0;
     }
 
-    void AddAllAvailablePropTypes(PrimitivePropType propType)
+    void AddAvailablePropType(PrimitivePropType propType)
     {
         if (!AvailableProps.ContainsKey(propType))
         {
@@ -28,7 +28,7 @@ public class PropPool : MonoBehaviour
         }
     }
 
-    void AddAllPropSourceTypes(PrimitivePropType propType)
+    void AddPropSourceType(PrimitivePropType propType)
     {
         if (!SourceProps.ContainsKey(propType))
         {
@@ -59,50 +59,50 @@ public class PropPool : MonoBehaviour
 
     public void CreateProp(PrimitivePropType type, int count)
     {
-        SmallList<Prop> prop = SourceProps[type];
+        SmallList<Prop> sourceProps = SourceProps[type];
         for (int x = 0; x < count; x++)
         {
             // Shuffling before taking index 0 picks a random template for each new instance.
-            prop.Shuffle();
-            CreatePropObject(prop[0]);
+            sourceProps.Shuffle();
+            CreatePropObject(sourceProps[0]);
         }
     }
 
     public Prop CreateProp(PrimitivePropType propType)
     {
-        var tempAvailablePropTypes = AvailableProps[propType];
+        var availableProps = AvailableProps[propType];
         // An empty pool grows by one clone of a random template; with no templates for that type
         // this throws.
-        if (tempAvailablePropTypes.Count == 0)
+        if (availableProps.Count == 0)
         {
-            var tempSourcePropTypes = SourceProps[propType];
-            tempSourcePropTypes.Shuffle();
+            var sourceProps = SourceProps[propType];
+            sourceProps.Shuffle();
 
-            CreatePropObject(tempSourcePropTypes[0]);
+            CreatePropObject(sourceProps[0]);
         }
 
         // Props are taken from the front, and Recycle adds them to the back.
-        Prop toReturn = tempAvailablePropTypes[0];
-        tempAvailablePropTypes.RemoveAt(0);
+        Prop toReturn = availableProps[0];
+        availableProps.RemoveAt(0);
 
         return toReturn;
     }
 
     public Prop[] CreatePropRange(PrimitivePropType propType, int count)
     {
-        var tempAvailablePropTypes = AvailableProps[propType];
+        var availableProps = AvailableProps[propType];
 
         Prop[] toReturn = new Prop[count];
         for (var i = 0; i < count; i++) {
-            if (tempAvailablePropTypes.Count == 0)
+            if (availableProps.Count == 0)
             {
                 SourceProps[propType].Shuffle();
 
                 CreatePropObject(SourceProps[propType][0]);
             }
 
-            toReturn[i] = tempAvailablePropTypes[0];
-            tempAvailablePropTypes.RemoveAt(0);
+            toReturn[i] = availableProps[0];
+            availableProps.RemoveAt(0);
         }
 
         return toReturn;
@@ -116,14 +116,14 @@ public class PropPool : MonoBehaviour
     public void Recycle(Prop[] obj) {
         // Every prop goes into the list of the first element's type, even after a mismatch is
         // logged; an empty array throws.
-        var type = AvailableProps[obj[0].Type];
+        var availableProps = AvailableProps[obj[0].Type];
 
         for(var i = 0; i < obj.Length; i++) {
             if(obj[i].Type != obj[0].Type) {
                 Debug.LogError("Different type! First: " + obj[0].Type + ", Second: " + obj[i].Type);
             }
 
-            type.Add(obj[i]);
+            availableProps.Add(obj[i]);
         }
     }
 
@@ -137,8 +137,8 @@ public class PropPool : MonoBehaviour
 
         foreach (PrimitivePropType s in Enum.GetValues(typeof(PrimitivePropType)))
         {
-            AddAllPropSourceTypes(s);
-            AddAllAvailablePropTypes(s);
+            AddPropSourceType(s);
+            AddAvailablePropType(s);
         }
 
         for (int i = 0; i < AddProps.Length; i++)

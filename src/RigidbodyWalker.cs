@@ -72,14 +72,14 @@ public class RigidbodyWalker : MonoBehaviour {
 
 		if (Grounded) {
 			// Calculate how fast we should be moving
-			Vector3 orientation = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal") * sideMultiplier, 0, CrossPlatformInputManager.GetAxis("Vertical"));
-			orientation = transform.TransformDirection(orientation);
-			orientation *= speed;
+			Vector3 targetVelocity = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal") * sideMultiplier, 0, CrossPlatformInputManager.GetAxis("Vertical"));
+			targetVelocity = transform.TransformDirection(targetVelocity);
+			targetVelocity *= speed;
 			
 			// Apply a force that attempts to reach our target velocity
 			Vector3 velocity = _rigidbody.velocity;
 
-			Vector3 velocityChange = (orientation - velocity);
+			Vector3 velocityChange = (targetVelocity - velocity);
 			// The velocity change per step is capped at maxVelocityChange on x and z. y is zeroed
 			// so only gravity and jumps change vertical speed.
 			velocityChange.x = Mathf.Clamp(velocityChange.x, -maxVelocityChange, maxVelocityChange);

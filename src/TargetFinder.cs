@@ -79,12 +79,12 @@ public class TargetFinder : MonoBehaviour {
 			_targetVelocity = _target.velocity;
 			_targetPosition = _target.position;
 
-			Vector3 targetToMissile = _targetPosition - FirePoint.position;
+			Vector3 toTarget = _targetPosition - FirePoint.position;
 			// Solves |D + V t| = s t for the intercept time. e.g. a still target 300 m away at s =
 			// 600 gives a = -360000, b = 0, c = 90000, so time1 = 0.5 and time2 = -0.5.
 			float a = Vector3.Dot(_targetVelocity, _targetVelocity) - ProjectileSpeed * ProjectileSpeed;
-			float b = 2 * Vector3.Dot(_targetVelocity, targetToMissile);
-			float c = Vector3.Dot(targetToMissile, targetToMissile);
+			float b = 2 * Vector3.Dot(_targetVelocity, toTarget);
+			float c = Vector3.Dot(toTarget, toTarget);
 
 			float t1 = (-b) / (2 * a);
 			float t2 = Mathf.Sqrt((b * b) - (4 * a * c)) / (2 * a);

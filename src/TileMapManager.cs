@@ -116,13 +116,13 @@ public class TileMapManager : MonoBehaviour {
             for (int z = 0; z < GridSize; z++)
             {
 
-                float tempX = planes[x, z].transform.position.x - (sizeOfPlaneX / 2f);
-                float tempX2 = tempX + sizeOfPlaneX;                
+                float minX = planes[x, z].transform.position.x - (sizeOfPlaneX / 2f);
+                float maxX = minX + sizeOfPlaneX;                
 
-                float tempZ = planes[x, z].transform.position.z - (sizeOfPlaneZ / 2f);
-                float tempZ2 = tempZ + sizeOfPlaneZ;
+                float minZ = planes[x, z].transform.position.z - (sizeOfPlaneZ / 2f);
+                float maxZ = minZ + sizeOfPlaneZ;
 
-                if (playerXPosition > tempX && playerXPosition < tempX2 && playerZPosition > tempZ && playerZPosition < tempZ2)
+                if (playerXPosition > minX && playerXPosition < maxX && playerZPosition > minZ && playerZPosition < maxZ)
                 {
                     updatePlanes(x, z);
                 }

@@ -43,10 +43,10 @@ public class TilePropHandler : MonoBehaviour {
         int count = 0;
         for (int i = 0; i < Props.Length; i++)
         {
-            var temp = Props[i].CreateRange();
+            var props = Props[i].CreateRange();
 
-            for(int x = 0; x < temp.Length; x++) {
-                CreatedProps[count] = temp[x];
+            for(int x = 0; x < props.Length; x++) {
+                CreatedProps[count] = props[x];
                 count++;
             }
         }
@@ -68,17 +68,17 @@ public class TilePropHandler : MonoBehaviour {
         int prevCount = 0;
 
         for (int i = 0; i < Props.Length; i++) {
-            var tempProp = Props[i];
+            var propType = Props[i];
             // Shuffling the spawn points varies placement; each type needs at least Max spawn
             // points.
-            tempProp.SpawnPoints.Shuffle();
-            for (int x = 0; x < tempProp.Max; x++)
+            propType.SpawnPoints.Shuffle();
+            for (int x = 0; x < propType.Max; x++)
             {
                 if (CreatedProps[prevCount] == null) {
                     //If it doesn't exist, we're going to assume that we've hit it
                 } else {
                     CreatedProps[prevCount].gameObject.SetActive(true);
-                    CreatedProps[prevCount].Setup(tempProp.SpawnPoints[x].position, tempProp.SpawnPoints[x].rotation, transform);
+                    CreatedProps[prevCount].Setup(propType.SpawnPoints[x].position, propType.SpawnPoints[x].rotation, transform);
 
                     CreatedProps[prevCount].ResetObject();
                 }

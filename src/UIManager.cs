@@ -156,9 +156,9 @@ public class UIManager : MonoBehaviour
         Controls[component].SetActive(false);
     }
 
-    public void AddControls(List<ControlsManager.ControlObject> obje)
+    public void AddControls(List<ControlsManager.ControlObject> controlObjects)
     {
-        foreach(ControlsManager.ControlObject o in obje)
+        foreach(ControlsManager.ControlObject o in controlObjects)
         {
             // Dictionary.Add throws on a duplicate ControlType, so call RemoveControls before
             // registering a new set.
