@@ -56,7 +56,7 @@ public class RigidbodyWalker : MonoBehaviour {
 		_mouseLook.YSensitivity = GameManager.Instance.Sensitivity;
 		_mouseLook.LookRotation(transform, _cameraPos);
 		// A release is kept for the next physics step, since a frame may run none.
-		if (CrossPlatformInputManager.GetButtonUp("Jump")) _jumpReleased = true;
+		if (CrossPlatformInputManager.GetButtonUp(InputManager.JumpKey)) _jumpReleased = true;
 	}
 	void FixedUpdate() {
 		RaycastHit info;
@@ -72,7 +72,7 @@ public class RigidbodyWalker : MonoBehaviour {
 
 		if (Grounded) {
 			// Calculate how fast we should be moving
-			Vector3 targetVelocity = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal") * sideMultiplier, 0, CrossPlatformInputManager.GetAxis("Vertical"));
+			Vector3 targetVelocity = new Vector3(CrossPlatformInputManager.GetAxis(InputManager.HorizontalJoystickAxis) * sideMultiplier, 0, CrossPlatformInputManager.GetAxis(InputManager.VerticalJoystickAxis));
 			targetVelocity = transform.TransformDirection(targetVelocity);
 			targetVelocity *= speed;
 			

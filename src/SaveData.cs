@@ -13,10 +13,10 @@ public class SaveData
     public string LastUsedCar;
 
     // A new save starts with SettingsMenu's starting values and MouseLook's sensitivity.
-    public int QualityLevel = 1;
-    public bool AnisotropicFilter;
-    public bool AntiAliasing;
-    public float Volume = 1f;
+    public int QualityLevel = SettingsMenu.StartingQuality;
+    public bool AnisotropicFilter = SettingsMenu.StartingAnisotropicFilter;
+    public bool AntiAliasing = SettingsMenu.StartingAntiAliasing;
+    public float Volume = SettingsMenu.StartingVolume;
     public float Sensitivity = 2f;
 
     public List<VehicleSave> Vehicles = new List<VehicleSave>();

@@ -25,10 +25,10 @@ public class SettingsMenu : MenuBase
     [SerializeField]
     private Text volumeAmount = null;
 
-    private const int StartingQuality = 1;
-    private const bool StartingAnisotropicFilter = false;
-    private const bool StartingAntiAliasing = false;
-    private const float StartingVolume = 1f;
+    public const int StartingQuality = 1;
+    public const bool StartingAnisotropicFilter = false;
+    public const bool StartingAntiAliasing = false;
+    public const float StartingVolume = 1f;
 
     /// <summary>
     /// Values are loaded only when save data is found, so the menu shows saved settings.

@@ -25,7 +25,7 @@ public class UserCar : CarEngine {
 	}
 
 	void LateUpdate () {
-		float hAxis = CrossPlatformInputManager.GetAxis("CarHorizontal");
+		float hAxis = CrossPlatformInputManager.GetAxis(InputManager.HorizontalCarAxis);
 		// Throttle is negated while a reverse is running.
 		float throttle = (Reversing ? -1f : 1f) * GameManager.Instance.ThrottleMultiplier;
 		
